@@ -34,7 +34,7 @@ public class FrameRateCounter : MonoBehaviour
 		timeleft -= Time.deltaTime;
 		// Adds each frame's FPS (timeScale / deltaTime) and averages over the interval: 30 frames
 		// at 60 FPS show 60.00. Reads 0 while paused.
-		accum += Time.timeScale / Time.deltaTime;
+		accum += Time.deltaTime > 0f ? Time.timeScale / Time.deltaTime : 0f;
 		frames++;
 		if (!(timeleft > 0f))
 		{
