@@ -160,6 +160,8 @@ public class WolfScript : MonoBehaviour {
 	public void endBiting ()
 	{
 		isBiting = false;
+		// A pending bite would otherwise run beside the chain of the next press.
+		CancelInvoke("bite");
 		blood.SetActive(false);
 	}
 
@@ -192,6 +194,11 @@ public class WolfScript : MonoBehaviour {
 		}
 		// Each matching prey component takes hitPower, and blood shows whenever a hit lands.
 		if(isBiting) {
+			// With no enemy there is no hit, but the chain goes on for the next contact.
+			if(enemy == null) {
+				Invoke("bite", (float)3);
+				return;
+			}
 			StagScript component = enemy.GetComponent<StagScript>();
 			if(component != null) {
 				component.health = component.health - hitPower;

@@ -190,24 +190,31 @@ public class JobTests
 	{
 		Load(Scenes.Game, level: 2);
 		Do("wait 7.1");
+		// Pressed with no enemy, the chain goes on and bites the next contact.
+		Do("bite");
 		StagScript stag = Spawn<StagScript>(Controller.stag, 1.5f);
 		Do("wait 1.1");
 		Assert.Same(stag.gameObject, Wolf.enemy);
+		Assert.Equal(300, stag.health);
+		Do("wait 2");
+		Assert.Equal(290, stag.health);
+		// Pressed again within 3 s of release, the old chain's pending bite must not run too.
+		Do("release");
 		Do("bite");
 		// A second press must not start a second chain.
 		Do("bite");
-		Assert.Equal(290, stag.health);
+		Assert.Equal(280, stag.health);
 		Assert.True(Wolf.blood.activeSelf);
 		Assert.Equal("bite", Clip(Wolf));
 		Do("wait 3");
-		Assert.Equal(280, stag.health);
+		Assert.Equal(270, stag.health);
 		Do("axis 1 0");
 		Do("wait 0.5");
 		Assert.InRange(Wolf.transform.position.z - 500, 2f, 2.2f);
 		Do("release");
 		Assert.False(Wolf.blood.activeSelf);
 		Do("wait 3");
-		Assert.Equal(280, stag.health);
+		Assert.Equal(270, stag.health);
 	}
 
 	[Fact]
