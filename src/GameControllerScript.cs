@@ -314,8 +314,9 @@ public class GameControllerScript : MonoBehaviour
 						animalCount++;
 					}
 				}
-				else if (num3 == 6)
+				else if (num3 >= 6)
 				{
+					// Tier 7, rolled at level 7, spawns as tier 6.
 					int num4 = UnityEngine.Random.Range(0, 3);
 					if (num4 == 0)
 					{
