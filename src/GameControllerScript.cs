@@ -69,7 +69,7 @@ public class GameControllerScript : MonoBehaviour
 	public virtual void updatePowerBars()
 	{
 		// Health is scaled against level * 100: at level 3, 150 health gives 0.5.
-		wolfPowerBar.value = wolf.GetComponent<WolfScript>().health / ((float)level * 100f);
+		wolfPowerBar.value = wolf.GetComponent<WolfScript>().health / (level * 100f);
 		if (wolf.GetComponent<WolfScript>().enemy == null)
 		{
 			enemyPowerBar.value = 1;
@@ -79,42 +79,36 @@ public class GameControllerScript : MonoBehaviour
 			GameObject enemy = wolf.GetComponent<WolfScript>().enemy;
 			// Each prey type is tried in turn and the last matching component sets the bar. Sheep
 			// carry RabbitScript.
-			StagScript component = (StagScript)enemy.GetComponent(typeof(StagScript));
-			if (component != null)
+			StagScript stagScript = enemy.GetComponent<StagScript>();
+			if (stagScript != null)
 			{
 				// Float division: a lion at 250 of 500 gives 0.5.
-				float num = 1f * (float)component.health / (1f * (float)component.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)stagScript.health / stagScript.maxHealth;
 			}
-			RHINOCEROSScript component2 = (RHINOCEROSScript)enemy.GetComponent(typeof(RHINOCEROSScript));
-			if (component2 != null)
+			RHINOCEROSScript rhinocerosScript = enemy.GetComponent<RHINOCEROSScript>();
+			if (rhinocerosScript != null)
 			{
-				float num = 1f * (float)component2.health / (1f * (float)component2.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)rhinocerosScript.health / rhinocerosScript.maxHealth;
 			}
-			LionScript component3 = (LionScript)enemy.GetComponent(typeof(LionScript));
-			if (component3 != null)
+			LionScript lionScript = enemy.GetComponent<LionScript>();
+			if (lionScript != null)
 			{
-				float num = 1f * (float)component3.health / (1f * (float)component3.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)lionScript.health / lionScript.maxHealth;
 			}
-			ElephantScript component4 = (ElephantScript)enemy.GetComponent(typeof(ElephantScript));
-			if (component4 != null)
+			ElephantScript elephantScript = enemy.GetComponent<ElephantScript>();
+			if (elephantScript != null)
 			{
-				float num = 1f * (float)component4.health / (1f * (float)component4.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)elephantScript.health / elephantScript.maxHealth;
 			}
-			ZeebraScript component5 = (ZeebraScript)enemy.GetComponent(typeof(ZeebraScript));
-			if (component5 != null)
+			ZeebraScript zebraScript = enemy.GetComponent<ZeebraScript>();
+			if (zebraScript != null)
 			{
-				float num = 1f * (float)component5.health / (1f * (float)component5.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)zebraScript.health / zebraScript.maxHealth;
 			}
-			RabbitScript component6 = (RabbitScript)enemy.GetComponent(typeof(RabbitScript));
-			if (component6 != null)
+			RabbitScript rabbitScript = enemy.GetComponent<RabbitScript>();
+			if (rabbitScript != null)
 			{
-				float num = 1f * (float)component6.health / (1f * (float)component6.maxHealth);
-				enemyPowerBar.value = num;
+				enemyPowerBar.value = (float)rabbitScript.health / rabbitScript.maxHealth;
 			}
 		}
 	}
@@ -201,12 +195,12 @@ public class GameControllerScript : MonoBehaviour
 
 	public virtual void addAnimals()
 	{
-		GameObject gameObject = null;
-		GameObject gameObject2 = null;
-		GameObject gameObject3 = null;
-		GameObject gameObject4 = null;
-		GameObject gameObject5 = null;
-		GameObject gameObject6 = null;
+		GameObject newRabbit = null;
+		GameObject newSheep = null;
+		GameObject newZebra = null;
+		GameObject newStag = null;
+		GameObject newRhinoceros = null;
+		GameObject newLion = null;
 		// Rescheduled before the health check, so the cycle keeps running after the wolf dies and
 		// only spawning stops.
 		Invoke("addAnimals", 5f);
@@ -218,118 +212,118 @@ public class GameControllerScript : MonoBehaviour
 			for (int i = animalCount; i < 35 + level * 2; i++)
 			{
 				// Random point within 70 units of this object, at a fixed height of 2.
-				Vector3 vector = UnityEngine.Random.insideUnitSphere * 70f;
-				vector.y = 2;
+				Vector3 offset = UnityEngine.Random.insideUnitSphere * 70f;
+				offset.y = 2;
 				// Tier is 1..level because the int Range upper bound is exclusive. Each tier
 				// spawns its weaker animal with 1/3 chance and its stronger one with 2/3.
-				int num3 = UnityEngine.Random.Range(1, level + 1);
-				if (num3 == 1)
+				int tier = UnityEngine.Random.Range(1, level + 1);
+				if (tier == 1)
 				{
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject = UnityEngine.Object.Instantiate(rabbit, base.transform.position + vector, Quaternion.identity);
-						gameObject.GetComponent<RabbitScript>().enemy = wolf;
-						gameObject.GetComponent<RabbitScript>().gameController = base.gameObject;
+						newRabbit = UnityEngine.Object.Instantiate(rabbit, base.transform.position + offset, Quaternion.identity);
+						newRabbit.GetComponent<RabbitScript>().enemy = wolf;
+						newRabbit.GetComponent<RabbitScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
 						// The sheep prefab uses RabbitScript.
-						gameObject2 = UnityEngine.Object.Instantiate(sheep, base.transform.position + vector, Quaternion.identity);
-						gameObject2.GetComponent<RabbitScript>().enemy = wolf;
-						gameObject2.GetComponent<RabbitScript>().gameController = base.gameObject;
+						newSheep = UnityEngine.Object.Instantiate(sheep, base.transform.position + offset, Quaternion.identity);
+						newSheep.GetComponent<RabbitScript>().enemy = wolf;
+						newSheep.GetComponent<RabbitScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}
-				else if (num3 == 2)
+				else if (tier == 2)
 				{
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject2 = UnityEngine.Object.Instantiate(sheep, base.transform.position + vector, Quaternion.identity);
-						gameObject2.GetComponent<RabbitScript>().enemy = wolf;
-						gameObject2.GetComponent<RabbitScript>().gameController = base.gameObject;
+						newSheep = UnityEngine.Object.Instantiate(sheep, base.transform.position + offset, Quaternion.identity);
+						newSheep.GetComponent<RabbitScript>().enemy = wolf;
+						newSheep.GetComponent<RabbitScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
-						gameObject3 = UnityEngine.Object.Instantiate(zebra, base.transform.position + vector, Quaternion.identity);
-						gameObject3.GetComponent<ZeebraScript>().enemy = wolf;
-						gameObject3.GetComponent<ZeebraScript>().gameController = base.gameObject;
+						newZebra = UnityEngine.Object.Instantiate(zebra, base.transform.position + offset, Quaternion.identity);
+						newZebra.GetComponent<ZeebraScript>().enemy = wolf;
+						newZebra.GetComponent<ZeebraScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}
-				else if (num3 == 3)
+				else if (tier == 3)
 				{
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject3 = UnityEngine.Object.Instantiate(zebra, base.transform.position + vector, Quaternion.identity);
-						gameObject3.GetComponent<ZeebraScript>().enemy = wolf;
-						gameObject3.GetComponent<ZeebraScript>().gameController = base.gameObject;
+						newZebra = UnityEngine.Object.Instantiate(zebra, base.transform.position + offset, Quaternion.identity);
+						newZebra.GetComponent<ZeebraScript>().enemy = wolf;
+						newZebra.GetComponent<ZeebraScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
-						gameObject4 = UnityEngine.Object.Instantiate(stag, base.transform.position + vector, Quaternion.identity);
-						gameObject4.GetComponent<StagScript>().enemy = wolf;
-						gameObject4.GetComponent<StagScript>().gameController = base.gameObject;
+						newStag = UnityEngine.Object.Instantiate(stag, base.transform.position + offset, Quaternion.identity);
+						newStag.GetComponent<StagScript>().enemy = wolf;
+						newStag.GetComponent<StagScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}
-				else if (num3 == 4)
+				else if (tier == 4)
 				{
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject4 = UnityEngine.Object.Instantiate(stag, base.transform.position + vector, Quaternion.identity);
-						gameObject4.GetComponent<StagScript>().enemy = wolf;
-						gameObject4.GetComponent<StagScript>().gameController = base.gameObject;
+						newStag = UnityEngine.Object.Instantiate(stag, base.transform.position + offset, Quaternion.identity);
+						newStag.GetComponent<StagScript>().enemy = wolf;
+						newStag.GetComponent<StagScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
-						gameObject5 = UnityEngine.Object.Instantiate(rhinoceros, base.transform.position + vector, Quaternion.identity);
-						gameObject5.GetComponent<RHINOCEROSScript>().enemy = wolf;
-						gameObject5.GetComponent<RHINOCEROSScript>().gameController = base.gameObject;
+						newRhinoceros = UnityEngine.Object.Instantiate(rhinoceros, base.transform.position + offset, Quaternion.identity);
+						newRhinoceros.GetComponent<RHINOCEROSScript>().enemy = wolf;
+						newRhinoceros.GetComponent<RHINOCEROSScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}
-				else if (num3 == 5)
+				else if (tier == 5)
 				{
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject5 = UnityEngine.Object.Instantiate(rhinoceros, base.transform.position + vector, Quaternion.identity);
-						gameObject5.GetComponent<RHINOCEROSScript>().enemy = wolf;
-						gameObject5.GetComponent<RHINOCEROSScript>().gameController = base.gameObject;
+						newRhinoceros = UnityEngine.Object.Instantiate(rhinoceros, base.transform.position + offset, Quaternion.identity);
+						newRhinoceros.GetComponent<RHINOCEROSScript>().enemy = wolf;
+						newRhinoceros.GetComponent<RHINOCEROSScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
-						gameObject6 = UnityEngine.Object.Instantiate(lion, base.transform.position + vector, Quaternion.identity);
-						gameObject6.GetComponent<LionScript>().enemy = wolf;
-						gameObject6.GetComponent<LionScript>().gameController = base.gameObject;
+						newLion = UnityEngine.Object.Instantiate(lion, base.transform.position + offset, Quaternion.identity);
+						newLion.GetComponent<LionScript>().enemy = wolf;
+						newLion.GetComponent<LionScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}
-				else if (num3 >= 6)
+				else if (tier >= 6)
 				{
 					// Tier 7, rolled at level 7, spawns as tier 6.
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int roll = UnityEngine.Random.Range(0, 3);
+					if (roll == 0)
 					{
-						gameObject6 = UnityEngine.Object.Instantiate(lion, base.transform.position + vector, Quaternion.identity);
-						gameObject6.GetComponent<LionScript>().enemy = wolf;
-						gameObject6.GetComponent<LionScript>().gameController = base.gameObject;
+						newLion = UnityEngine.Object.Instantiate(lion, base.transform.position + offset, Quaternion.identity);
+						newLion.GetComponent<LionScript>().enemy = wolf;
+						newLion.GetComponent<LionScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 					else
 					{
-						GameObject gameObject7 = UnityEngine.Object.Instantiate(elephant, base.transform.position + vector, Quaternion.identity);
-						gameObject7.GetComponent<ElephantScript>().enemy = wolf;
-						gameObject7.GetComponent<ElephantScript>().gameController = base.gameObject;
+						GameObject newElephant = UnityEngine.Object.Instantiate(elephant, base.transform.position + offset, Quaternion.identity);
+						newElephant.GetComponent<ElephantScript>().enemy = wolf;
+						newElephant.GetComponent<ElephantScript>().gameController = base.gameObject;
 						animalCount++;
 					}
 				}

@@ -199,34 +199,34 @@ public class WolfScript : MonoBehaviour {
 				Invoke("bite", (float)3);
 				return;
 			}
-			StagScript component = enemy.GetComponent<StagScript>();
-			if(component != null) {
-				component.health = component.health - hitPower;
+			StagScript stagScript = enemy.GetComponent<StagScript>();
+			if(stagScript != null) {
+				stagScript.health = stagScript.health - hitPower;
 				blood.SetActive(true);
 			}
-			RHINOCEROSScript component2 = enemy.GetComponent<RHINOCEROSScript>();
-			if(component2 != null) {
-				component2.health = component2.health - hitPower;
+			RHINOCEROSScript rhinocerosScript = enemy.GetComponent<RHINOCEROSScript>();
+			if(rhinocerosScript != null) {
+				rhinocerosScript.health = rhinocerosScript.health - hitPower;
 				blood.SetActive(true);
 			}
-			LionScript component3 = enemy.GetComponent<LionScript>();
-			if(component3 != null) {
-				component3.health = component3.health - hitPower;
+			LionScript lionScript = enemy.GetComponent<LionScript>();
+			if(lionScript != null) {
+				lionScript.health = lionScript.health - hitPower;
 				blood.SetActive(true);
 			}
-			ElephantScript component4 = enemy.GetComponent<ElephantScript>();
-			if(component4 != null) {
-				component4.health = component4.health - hitPower;
+			ElephantScript elephantScript = enemy.GetComponent<ElephantScript>();
+			if(elephantScript != null) {
+				elephantScript.health = elephantScript.health - hitPower;
 				blood.SetActive(true);
 			}
-			ZeebraScript component5 = enemy.GetComponent<ZeebraScript>();
-			if(component5 != null) {
-				component5.health = component5.health - hitPower;
+			ZeebraScript zebraScript = enemy.GetComponent<ZeebraScript>();
+			if(zebraScript != null) {
+				zebraScript.health = zebraScript.health - hitPower;
 				blood.SetActive(true);
 			}
-			RabbitScript component6 = enemy.GetComponent<RabbitScript>();
-			if(component6 != null) {
-				component6.health = component6.health - hitPower;
+			RabbitScript rabbitScript = enemy.GetComponent<RabbitScript>();
+			if(rabbitScript != null) {
+				rabbitScript.health = rabbitScript.health - hitPower;
 				blood.SetActive(true);
 			}
 			// Repeats every 3 seconds until endBiting clears isBiting or the wolf dies.
