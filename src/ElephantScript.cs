@@ -35,7 +35,7 @@ public class ElephantScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Animation component = (Animation)GetComponent(typeof(Animation));
+		Animation component = GetComponent<Animation>();
 		if (isDead)
 		{
 			return;
@@ -102,7 +102,7 @@ public class ElephantScript : MonoBehaviour
 		{
 			if (collision.gameObject.name == "STANDARD_WOLF")
 			{
-				Animation component = (Animation)GetComponent(typeof(Animation));
+				Animation component = GetComponent<Animation>();
 				isBiting = true;
 				// Makes this elephant the wolf's target so the enemy health bar tracks it.
 				enemy.GetComponent<WolfScript>().enemy = base.gameObject;
@@ -136,7 +136,7 @@ public class ElephantScript : MonoBehaviour
 		if (!isDead)
 		{
 			enemy.GetComponent<WolfScript>().health = enemy.GetComponent<WolfScript>().health - 100;
-			Animation component = (Animation)GetComponent(typeof(Animation));
+			Animation component = GetComponent<Animation>();
 			if (isBiting)
 			{
 				component.CrossFade("TuskComboAttack");

@@ -18,7 +18,7 @@ public class FrameRateCounter : MonoBehaviour
 	public virtual void Start()
 	{
 		// Disables itself without a GUIText on this object, since Update writes to it.
-		if (!((UnityEngine.Object)GetComponent(typeof(GUIText)) != (UnityEngine.Object)null))
+		if (GetComponent<GUIText>() == null)
 		{
 			print("FramesPerSecond needs a GUIText component!");
 			enabled = false;
@@ -38,7 +38,7 @@ public class FrameRateCounter : MonoBehaviour
 		frames++;
 		if (!(timeleft > 0f))
 		{
-			GetComponent<GUIText>().text = RuntimeServices.op_Addition(string.Empty, (accum / (float)frames).ToString("f2"));
+			GetComponent<GUIText>().text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0f;
 			frames = 0;

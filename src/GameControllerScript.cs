@@ -348,9 +348,8 @@ public class GameControllerScript : MonoBehaviour
 
 	public virtual void checkGameOver()
 	{
-		bool flag = true;
 		// Runs every frame, so the panel stays shown while the wolf is dead.
-		if (wolf.GetComponent<WolfScript>().isDead == flag)
+		if (wolf.GetComponent<WolfScript>().isDead)
 		{
 			gameOverPanel.SetActive(true);
 			hidetool();

@@ -35,7 +35,7 @@ public class LionScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Animation component = (Animation)GetComponent(typeof(Animation));
+		Animation component = GetComponent<Animation>();
 		if (isDead)
 		{
 			return;
@@ -100,7 +100,7 @@ public class LionScript : MonoBehaviour
 		{
 			if (collision.gameObject.name == "STANDARD_WOLF")
 			{
-				Animation component = (Animation)GetComponent(typeof(Animation));
+				Animation component = GetComponent<Animation>();
 				isBiting = true;
 				component.CrossFade("bite");
 				Invoke("bite", 1f);
@@ -132,7 +132,6 @@ public class LionScript : MonoBehaviour
 			// target for the health bar.
 			enemy.GetComponent<WolfScript>().health = enemy.GetComponent<WolfScript>().health - 50;
 			enemy.GetComponent<WolfScript>().enemy = base.gameObject;
-			Animation component = (Animation)GetComponent(typeof(Animation));
 			if (isBiting)
 			{
 				Invoke("bite", 1.5f);

@@ -30,7 +30,7 @@ public class MenuWolfScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Animation component = (Animation)GetComponent(typeof(Animation));
+		Animation component = GetComponent<Animation>();
 		transform.Translate(Vector3.forward * UnityEngine.Random.Range(0.5f, 1f) * 1 * Time.deltaTime);
 		if (UnityEngine.Random.Range(0, 2) == 1)
 		{

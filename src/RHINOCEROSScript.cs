@@ -32,7 +32,7 @@ public class RHINOCEROSScript : MonoBehaviour {
 			isDead = true;
 			// Highest kill reward of the prey shown here: 320.
 			PlayerPrefs.SetInt("reputation", PlayerPrefs.GetInt("reputation", 0) + 320);
-			Destroy(gameObject, (float)10);
+			Destroy(gameObject, 10f);
 			animation.CrossFade("death");
 			gameController.GetComponent<GameControllerScript>().animalCount = gameController.GetComponent<GameControllerScript>().animalCount - 1;
 			return;
@@ -42,7 +42,7 @@ public class RHINOCEROSScript : MonoBehaviour {
 				if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 					if(!isThreatened) {
 						isThreatened = true;
-						Invoke("checkThreat", (float)10);
+						Invoke("checkThreat", 10f);
 					}
 				}
 			}
@@ -71,7 +71,7 @@ public class RHINOCEROSScript : MonoBehaviour {
 			if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 				if(!isThreatened) {
 					isThreatened = true;
-					Invoke("checkThreat", (float)10);
+					Invoke("checkThreat", 10f);
 					return;
 				}
 			}
@@ -91,7 +91,7 @@ public class RHINOCEROSScript : MonoBehaviour {
 			animation.CrossFade("2HitAttack");
 			// The first bite comes 1 second after contact, and bite then repeats every 1.5
 			// seconds.
-			Invoke("bite", (float)1);
+			Invoke("bite", 1f);
 			return;
 		}
 	}
@@ -113,13 +113,13 @@ public class RHINOCEROSScript : MonoBehaviour {
 		if(isDead) {
 			return;
 		}
-		WolfScript component = enemy.GetComponent<WolfScript>();
+		WolfScript wolf = enemy.GetComponent<WolfScript>();
 		// 90 per bite; a level-1 wolf with 100 health dies on the second bite, at -80.
-		component.health = component.health - 90;
+		wolf.health = wolf.health - 90;
 		Animation animation = GetComponent<Animation>();
 		if(isBiting) {
 			animation.CrossFade("2HitAttack");
-			Invoke("bite", (float)1.50);
+			Invoke("bite", 1.5f);
 		}
 	}
 

@@ -35,7 +35,7 @@ public class RabbitScript : MonoBehaviour {
 			// Adds 20 reputation once, since isDead stops every later frame here.
 			PlayerPrefs.SetInt("reputation", PlayerPrefs.GetInt("reputation", 0) + 20);
 			// The 10-second delay keeps the body in the scene while the death animation plays.
-			Destroy(gameObject, (float)10);
+			Destroy(gameObject, 10f);
 			animation.CrossFade("death");
 			gameController.GetComponent<GameControllerScript>().animalCount = gameController.GetComponent<GameControllerScript>().animalCount - 1;
 			return;
@@ -49,7 +49,7 @@ public class RabbitScript : MonoBehaviour {
 						isThreatened = true;
 						// The flag blocks a second Invoke, so only one checkThreat timer runs at a
 						// time.
-						Invoke("checkThreat", (float)10);
+						Invoke("checkThreat", 10f);
 					}
 				}
 			}
@@ -90,7 +90,7 @@ public class RabbitScript : MonoBehaviour {
 			if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 				if(!isThreatened) {
 					isThreatened = true;
-					Invoke("checkThreat", (float)10);
+					Invoke("checkThreat", 10f);
 					return;
 				}
 			}

@@ -29,7 +29,7 @@ public class ShowFps : MonoBehaviour
 	{
 		// Removes the display object created in Update. DestroyImmediate is used because Destroy
 		// is not allowed in edit mode.
-		if ((bool)gui)
+		if (gui)
 		{
 			UnityEngine.Object.DestroyImmediate(gui.gameObject);
 		}
@@ -41,9 +41,9 @@ public class ShowFps : MonoBehaviour
 		float realtimeSinceStartup = Time.realtimeSinceStartup;
 		if (!(realtimeSinceStartup <= lastInterval + updateInterval))
 		{
-			if (!(bool)gui)
+			if (!gui)
 			{
-				GameObject gameObject = new GameObject("FPS Display", new Type[1] { typeof(GUIText) });
+				GameObject gameObject = new GameObject("FPS Display", typeof(GUIText));
 				gameObject.hideFlags = HideFlags.HideAndDontSave;
 				gameObject.transform.position = new Vector3(0, 0, 0);
 				gui = gameObject.GetComponent<GUIText>();
@@ -51,10 +51,10 @@ public class ShowFps : MonoBehaviour
 			}
 			// Frames over real elapsed seconds, so timeScale has no effect: 120 frames in 2 s
 			// gives 60 FPS and 16.7 ms.
-			float num = (float)((double)frames / (realtimeSinceStartup - lastInterval));
+			float fps = (float)(frames / (realtimeSinceStartup - lastInterval));
 			// The clamp keeps the division finite.
-			float num2 = 1000f / Mathf.Max(num, 1E-05f);
-			gui.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(num2.ToString("f1"), "ms "), num.ToString("f2")), "FPS");
+			float milliseconds = 1000f / Mathf.Max(fps, 1E-05f);
+			gui.text = milliseconds.ToString("f1") + "ms " + fps.ToString("f2") + "FPS";
 			frames = 0;
 			lastInterval = realtimeSinceStartup;
 		}

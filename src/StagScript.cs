@@ -33,7 +33,7 @@ public class StagScript : MonoBehaviour {
 			// 80 is granted once.
 			PlayerPrefs.SetInt("reputation", PlayerPrefs.GetInt("reputation", 0) + 80);
 			isDead = true;
-			Destroy(gameObject, (float)10);
+			Destroy(gameObject, 10f);
 			animation.CrossFade("death");
 			gameController.GetComponent<GameControllerScript>().animalCount = gameController.GetComponent<GameControllerScript>().animalCount - 1;
 			return;
@@ -43,7 +43,7 @@ public class StagScript : MonoBehaviour {
 				if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 					if(!isThreatened) {
 						isThreatened = true;
-						Invoke("checkThreat", (float)10);
+						Invoke("checkThreat", 10f);
 					}
 				}
 			}
@@ -69,7 +69,7 @@ public class StagScript : MonoBehaviour {
 			if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 				if(!isThreatened) {
 					isThreatened = true;
-					Invoke("checkThreat", (float)10);
+					Invoke("checkThreat", 10f);
 					return;
 				}
 			}
@@ -89,7 +89,7 @@ public class StagScript : MonoBehaviour {
 			animation.CrossFade("hornAttack1");
 			// The first hit lands after 1 second, and later hits every 1.5 seconds while contact
 			// lasts.
-			Invoke("bite", (float)1);
+			Invoke("bite", 1f);
 			return;
 		}
 	}
@@ -111,16 +111,16 @@ public class StagScript : MonoBehaviour {
 		if(isDead) {
 			return;
 		}
-		WolfScript component = enemy.GetComponent<WolfScript>();
+		WolfScript wolf = enemy.GetComponent<WolfScript>();
 		// 20 per hit; a level-1 wolf with 100 health falls below zero on the sixth hit.
-		component.health = component.health - 20;
+		wolf.health = wolf.health - 20;
 		// Each hit sets this stag as the wolf's bite target, so the wolf strikes back at its
 		// attacker.
 		enemy.GetComponent<WolfScript>().enemy = gameObject;
 		Animation animation = GetComponent<Animation>();
 		if(isBiting) {
 			animation.CrossFade("hornAttack1");
-			Invoke("bite", (float)1.50);
+			Invoke("bite", 1.5f);
 		}
 	}
 

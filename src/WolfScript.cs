@@ -61,7 +61,6 @@ public class WolfScript : MonoBehaviour {
 			animation.CrossFade("death");
 			return;
 		}
-		Component component = GetComponent("WolfAxis");
 		if(isBiting) {
 			// A bite while standing still moves at 4x Vertical; the running branch below uses 8x
 			// and 6x turn speed.
@@ -167,9 +166,7 @@ public class WolfScript : MonoBehaviour {
 
 	public void run ()
 	{
-		bool toBool = RuntimeServices.ToBool(isRunning);
-		object obj = !toBool;
-		isRunning = obj;
+		isRunning = !RuntimeServices.ToBool(isRunning);
 		if(RuntimeServices.ToBool(isRunning)) {
 			// images[1] shows the running state and images[0] the walking state; both entries must
 			// be set.
@@ -196,7 +193,7 @@ public class WolfScript : MonoBehaviour {
 		if(isBiting) {
 			// With no enemy there is no hit, but the chain goes on for the next contact.
 			if(enemy == null) {
-				Invoke("bite", (float)3);
+				Invoke("bite", 3f);
 				return;
 			}
 			StagScript stagScript = enemy.GetComponent<StagScript>();
@@ -230,7 +227,7 @@ public class WolfScript : MonoBehaviour {
 				blood.SetActive(true);
 			}
 			// Repeats every 3 seconds until endBiting clears isBiting or the wolf dies.
-			Invoke("bite", (float)3);
+			Invoke("bite", 3f);
 			return;
 		}
 	}
@@ -250,7 +247,7 @@ public class WolfScript : MonoBehaviour {
 			wing2.GetComponent<Animator>().SetBool("flying", true);
 			wolfUp = true;
 			// A 5-unit jump in world space, and gravity off so the wolf stays up.
-			transform.Translate(Vector3.up * (float)5, Space.World);
+			transform.Translate(Vector3.up * 5f, Space.World);
 			GetComponent<Rigidbody>().useGravity = false;
 			count = 0;
 			Invoke("fly", 0.10f);
@@ -270,13 +267,13 @@ public class WolfScript : MonoBehaviour {
 			if(count < 15) {
 				// Bobbing: 15 ticks up, then 15 ticks down, about 3 seconds per cycle. Each step
 				// is scaled by the frame deltaTime at call time.
-				transform.Translate((Vector3.up * Time.deltaTime) * (float)3, Space.World);
+				transform.Translate((Vector3.up * Time.deltaTime) * 3f, Space.World);
 				count += 1;
 			}
 			else
 			{
 				if(count < 30) {
-					transform.Translate(((-Vector3.up) * Time.deltaTime) * (float)3, Space.World);
+					transform.Translate(((-Vector3.up) * Time.deltaTime) * 3f, Space.World);
 					count += 1;
 				}
 				else

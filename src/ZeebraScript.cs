@@ -34,7 +34,7 @@ public class ZeebraScript : MonoBehaviour {
 			// Adds 40 reputation once, since isDead stops every later frame here.
 			PlayerPrefs.SetInt("reputation", PlayerPrefs.GetInt("reputation", 0) + 40);
 			// The 10-second delay keeps the body in place while the death animation plays.
-			Destroy(gameObject, (float)10);
+			Destroy(gameObject, 10f);
 			animation.CrossFade("death");
 			gameController.GetComponent<GameControllerScript>().animalCount = gameController.GetComponent<GameControllerScript>().animalCount - 1;
 			return;
@@ -46,7 +46,7 @@ public class ZeebraScript : MonoBehaviour {
 					if(!isThreatened) {
 						isThreatened = true;
 						// The isThreatened flag keeps to one pending checkThreat timer.
-						Invoke("checkThreat", (float)10);
+						Invoke("checkThreat", 10f);
 					}
 				}
 			}
@@ -84,7 +84,7 @@ public class ZeebraScript : MonoBehaviour {
 			if(Mathf.Abs(enemy.transform.position.z - transform.position.z) < 10) {
 				if(!isThreatened) {
 					isThreatened = true;
-					Invoke("checkThreat", (float)10);
+					Invoke("checkThreat", 10f);
 					return;
 				}
 			}
