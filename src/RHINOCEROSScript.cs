@@ -123,10 +123,6 @@ public class RHINOCEROSScript : MonoBehaviour {
 		}
 	}
 
-	public void Main ()
-	{
-	}
-
 	public RHINOCEROSScript ()
 	{
 		health = 900;

@@ -119,10 +119,6 @@ public class RabbitScript : MonoBehaviour {
 		}
 	}
 
-	public void Main ()
-	{
-	}
-
 	public RabbitScript ()
 	{
 		health = 100;

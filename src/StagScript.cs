@@ -124,10 +124,6 @@ public class StagScript : MonoBehaviour {
 		}
 	}
 
-	public void Main ()
-	{
-	}
-
 	public StagScript ()
 	{
 		health = 300;

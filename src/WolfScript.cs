@@ -286,10 +286,6 @@ public class WolfScript : MonoBehaviour {
 		}
 	}
 
-	public void Main ()
-	{
-	}
-
 	public WolfScript ()
 	{
 		speed = 15;

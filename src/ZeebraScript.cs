@@ -116,10 +116,6 @@ public class ZeebraScript : MonoBehaviour {
 		}
 	}
 
-	public void Main ()
-	{
-	}
-
 	public ZeebraScript ()
 	{
 		health = 200;
